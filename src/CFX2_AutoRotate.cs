@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CFX2_AutoRotate : MonoBehaviour {
+	public Vector3 speed = new Vector3(0, 40, 0);
+	
+	void Update () {
+		// speed is in degrees per second per axis, independent of frame rate.
+		transform.Rotate(speed * Time.deltaTime);
+	}
+}
