@@ -27,6 +27,7 @@ public class Char_Hedgehog : Character
         if (stage == 2)
         {
             // This is set every frame, so the area hides as soon as stage leaves 2.
+            skillarea.GetComponent<Hedgehog_Skill>().team = team;
             skillarea.SetActive(true);
         }
         else

@@ -30,9 +30,11 @@ public abstract class Character : NetworkBehaviour , IDamageable , SetTeam , Sho
     public float  MaxEnergy;
     [SyncVar]
     public float CurrentEnergy;
+    public float NetworkCurrentEnergy { get { return CurrentEnergy; } set { CurrentEnergy = value; } }
     public float maxHp;
     [SyncVar]
     public float CurrentHp;
+    public float NetworkCurrentHp { get { return CurrentHp; } set { CurrentHp = value; } }
     public float moveSpeed;
     public float mass;
 

@@ -130,7 +130,7 @@ public class CharacterControl : NetworkBehaviour
     void Dragging()
     {
         Vector3 draggingPos = Camera.main.ScreenToWorldPoint(touch.position);
-        dragStartPos.z = 0;
+        draggingPos.z = 0;
         lr.positionCount = 2;
         lr.SetPosition(1, draggingPos);
     }
@@ -138,7 +138,7 @@ public class CharacterControl : NetworkBehaviour
     {
         lr.positionCount = 0;
         Vector3 dragReleasePos = Camera.main.ScreenToWorldPoint(touch.position);
-        dragStartPos.z = 0;
+        dragReleasePos.z = 0;
         
         // The pull-back vector runs from the release point to the start point. It is capped at
         // maxDrag and then scaled by power, so with the defaults the force is at most 25.
