@@ -136,7 +136,7 @@ public static class Scenes
         spawn.upborder = 30;
         spawn.cloudnumber = 6;
 
-        GameObject hole = Make("BlackHole", null, -6, 26);
+        GameObject hole = Make("BlackHole", null, -9, 22);
         hole.AddComponent<SpriteRenderer>().sprite = Art("BlackHole");
         Collider(hole, 5, true);
         blackhole pull = hole.AddComponent<blackhole>();
@@ -274,14 +274,15 @@ public static class Scenes
         generator.backgroundParent.AddComponent<BackgroundGyroMove>();
         generator.numObjects = 10;
 
-        player pilot = Make("Player").AddComponent<player>();
-        pilot.background1 = Make("Background1");
+        GameObject ship = Make("Player");
+        player pilot = ship.AddComponent<player>();
+        pilot.background1 = Make("Background1", ship);
         pilot.background1.AddComponent<MeshRenderer>();
         pilot.background1.AddComponent<ScrollUV>();
-        pilot.background2 = Make("Background2");
+        pilot.background2 = Make("Background2", ship);
         pilot.background2.AddComponent<MeshRenderer>();
         pilot.background2.AddComponent<FollowUV>();
-        pilot.backgroundstar = Make("BackgroundStar");
+        pilot.backgroundstar = Make("BackgroundStar", ship);
         pilot.backgroundstar.AddComponent<MeshRenderer>();
         pilot.orizoom = new Vector2(1, 1);
         pilot.zoomin = new Vector2(2, 2);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +24,32 @@ public abstract class GameTest
         {
             host.Run(line);
         }
+    }
+
+    protected void Play()
+    {
+        Run("click play", "wait 0.1");
+    }
+
+    // Piece type N, made on the local pad by its select button, moved to (x, y) for a team.
+    protected Character Piece(int type, int team, float x, float y, int stage = 0)
+    {
+        Run("click select " + type);
+        Character piece = Host.Local<CharacterControl>().selectedcharacter.GetComponent<Character>();
+        piece.team = team;
+        piece.stage = stage;
+        Move(piece, x, y);
+        return piece;
+    }
+
+    protected static void Move(Component c, float x, float y)
+    {
+        c.transform.position = new Vector3(x, y, 0);
+    }
+
+    protected static GameObject[] Named(string name)
+    {
+        return Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray();
     }
 
     protected static LevelManager Level
