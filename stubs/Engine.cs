@@ -239,13 +239,13 @@ namespace UnityEngine
 
         static void Kill(Object obj)
         {
-            if (obj is Component c && !(obj is Transform))
+            if (obj is Component c)
             {
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 return;
             }
-            GameObject go = obj is Transform t ? t.gameObject : (GameObject)obj;
+            GameObject go = (GameObject)obj;
             if (go.destroyed)
             {
                 return;

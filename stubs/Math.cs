@@ -37,24 +37,17 @@ namespace UnityEngine
 
         public static float Distance(Vector2 a, Vector2 b)
         {
-            return (a - b).magnitude;
+            return Vector3.Distance(a, b);
         }
 
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
         {
-            t = Mathf.Clamp(t, 0f, 1f);
-            return a + (b - a) * t;
+            return Vector3.Lerp(a, b, t);
         }
 
         public static float Angle(Vector2 from, Vector2 to)
         {
-            float d = from.magnitude * to.magnitude;
-            if (d < 1e-10f)
-            {
-                return 0f;
-            }
-            float cos = Mathf.Clamp((from.x * to.x + from.y * to.y) / d, -1f, 1f);
-            return (float)(Math.Acos(cos) * 180.0 / Math.PI);
+            return Vector3.Angle(from, to);
         }
 
         public static float SignedAngle(Vector2 from, Vector2 to)
@@ -137,6 +130,17 @@ namespace UnityEngine
             return a + (b - a) * t;
         }
 
+        internal static float Angle(Vector3 from, Vector3 to)
+        {
+            float d = from.magnitude * to.magnitude;
+            if (d < 1e-10f)
+            {
+                return 0f;
+            }
+            float cos = Mathf.Clamp(Dot(from, to) / d, -1f, 1f);
+            return (float)(Math.Acos(cos) * 180.0 / Math.PI);
+        }
+
         public static Vector3 ClampMagnitude(Vector3 v, float max)
         {
             float m = v.magnitude;
@@ -194,13 +198,7 @@ namespace UnityEngine
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {
             Vector3 axis = Vector3.Cross(from, to);
-            float d = from.magnitude * to.magnitude;
-            if (d < 1e-10f)
-            {
-                return identity;
-            }
-            float cos = Mathf.Clamp(Vector3.Dot(from, to) / d, -1f, 1f);
-            float angle = (float)(Math.Acos(cos) * 180.0 / Math.PI);
+            float angle = Vector3.Angle(from, to);
             if (axis.magnitude < 1e-6f)
             {
                 axis = Math.Abs(from.x) < 0.9f * from.magnitude ? Vector3.Cross(from, new Vector3(1, 0, 0)) : Vector3.Cross(from, Vector3.up);
