@@ -74,18 +74,15 @@ namespace UnityEngine
                 body.transform.Rotate(new Vector3(0, 0, body.angularVelocity * Time.fixedDeltaTime));
             }
             Collider2D[] colliders = Live();
+            Rigidbody2D[] bodies = colliders.Select(c => c.GetComponentInParent<Rigidbody2D>()).ToArray();
             HashSet<Tuple<Collider2D, Collider2D>> touching = new HashSet<Tuple<Collider2D, Collider2D>>();
             for (int i = 0; i < colliders.Length; i++)
             {
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
-                    Collider2D a = colliders[i];
-                    Collider2D b = colliders[j];
-                    Rigidbody2D bodyA = a.GetComponentInParent<Rigidbody2D>();
-                    Rigidbody2D bodyB = b.GetComponentInParent<Rigidbody2D>();
-                    if ((bodyA != null || bodyB != null) && bodyA != bodyB && a.Overlaps(b.transform.position, b.worldRadius))
+                    if ((bodies[i] != null || bodies[j] != null) && bodies[i] != bodies[j] && colliders[i].Overlaps(colliders[j].transform.position, colliders[j].worldRadius))
                     {
-                        touching.Add(Tuple.Create(a, b));
+                        touching.Add(Tuple.Create(colliders[i], colliders[j]));
                     }
                 }
             }
