@@ -297,7 +297,7 @@ public static class Scenes
         looped.AddComponent<ParticleSystem>().loop = true;
         looped.AddComponent<CFX_AutoStopLoopedEffect>();
         looped.AddComponent<CFX_Demo_Translate>();
-        looped.AddComponent<CFX_AutoDestructShuriken>();
+        looped.AddComponent<CFX_AutoDestructShuriken>().OnlyDeactivate = true;
         GameObject group = Make("EffectGroup");
         group.AddComponent<CFX_AutodestructWhenNoChildren>();
         for (int i = 1; i <= 2; i++)

@@ -121,9 +121,10 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        [NonSerialized] bool visible;
+        [NonSerialized] internal bool visible;
 
-        // A renderer that leaves every enabled camera's view gets OnBecameInvisible once.
+        // A renderer that leaves every enabled camera's view gets OnBecameInvisible once; one put
+        // away (deactivated) is no longer seen.
         internal static void CheckVisibility()
         {
             Camera[] cameras = Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();

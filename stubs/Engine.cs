@@ -38,6 +38,7 @@ namespace UnityEngine
             Call("FixedUpdate");
             Physics2D.Step();
             Call("Update");
+            Video.VideoPlayer.Advance();
             RunCoroutines();
             Call("LateUpdate");
             Renderer.CheckVisibility();
@@ -162,7 +163,8 @@ namespace UnityEngine
             }
         }
 
-        // The object left the scene or was deactivated: its coroutines and its children's stop.
+        // The object left the scene or was deactivated: its coroutines and its children's stop,
+        // and its renderers count as unseen.
         internal static void Sleep(GameObject go)
         {
             foreach (Coroutine c in routines)
@@ -171,6 +173,10 @@ namespace UnityEngine
                 {
                     c.done |= ReferenceEquals(t.gameObject, go);
                 }
+            }
+            foreach (Renderer r in Object.FindObjectsOfType<Renderer>(true))
+            {
+                r.visible &= r.gameObject.activeInHierarchy;
             }
         }
 

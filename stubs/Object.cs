@@ -46,9 +46,10 @@ namespace UnityEngine
             Engine.Destroy(obj, t);
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
         {
-            return Engine.Live().SelectMany(go => go.components).OfType<T>().ToArray();
+            IEnumerable<GameObject> found = includeInactive ? Engine.objects.Where(go => go.inScene) : Engine.Live();
+            return found.SelectMany(go => go.components).OfType<T>().ToArray();
         }
 
         public override string ToString()

@@ -75,7 +75,6 @@ public class MenuTests : GameTest
     {
         ParticleSystem threadFix = Find<ParticleSystem>("ThreadFixEffect");
         Assert.False(threadFix.isPlaying);
-        Find<CFX_AutoDestructShuriken>("Spark1").OnlyDeactivate = true;
         Transform spark = GameObject.Find("Spark1").transform;
         Transform looped = GameObject.Find("LoopedEffect").transform;
         Run("wait 0.02");
@@ -91,11 +90,11 @@ public class MenuTests : GameTest
         Run("wait 2.1");
         Assert.False(looped.GetComponent<ParticleSystem>().isPlaying);
         Assert.False(looped.GetComponent<CFX_Demo_Translate>().enabled);
-        Assert.False(spark.gameObject.activeSelf);
+        Assert.True(spark == null);
+        Assert.Null(GameObject.Find("EffectGroup"));
         Run("wait 1");
-        Assert.True(looped == null);
-        Assert.False(spark == null);
-        Assert.NotNull(GameObject.Find("EffectGroup"));
+        Assert.False(looped == null);
+        Assert.False(looped.gameObject.activeSelf);
     }
 
     [Fact]
