@@ -135,6 +135,8 @@ public static class Scenes
         spawn.downborder = 0;
         spawn.upborder = 30;
         spawn.cloudnumber = 6;
+        spawn.ScaleCloudmin = 2;
+        spawn.ScaleCloudmax = 3;
 
         GameObject hole = Make("BlackHole", null, -9, 22);
         hole.AddComponent<SpriteRenderer>().sprite = Art("BlackHole");
@@ -218,10 +220,9 @@ public static class Scenes
         view.AddComponent<Camera>().orthographicSize = 10;
         view.AddComponent<CameraPlayer>();
         control.VirtualCamera = Make("VirtualCamera", go).AddComponent<CinemachineVirtualCamera>();
-        control.selectedcharacter = Object.Instantiate(pieces[0].characterPrefab, pad.position, Quaternion.identity);
+        control.selectedcharacter = pieces[0].characterPrefab;
         Set(control, "CSB", buttons);
         buttons.characterDataArray = pieces;
-        buttons.launchPad = pad;
         Set(buttons, "charctl", control);
         NetworkServer.AddPlayerForConnection(new NetworkConnectionToClient(connection), go);
         players.Add(go);

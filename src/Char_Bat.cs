@@ -93,8 +93,9 @@ public class Char_Bat : Character
             PlayAudioClip(SkillAudioClip);
             bullet.SetActive(true); // 啟用子彈
             // Deactivating the bullet after returnDelay is what returns it to the pool. With 3 s
-            // and one shot a second, about three are out at once.
-            StartCoroutine(ReturnToPool(bullet)); // 開始延遲歸還
+            // and one shot a second, about three are out at once. The wait runs on the bullet, so
+            // a bullet put away early drops it.
+            bullet.GetComponent<Bat_bullet>().StartCoroutine(ReturnToPool(bullet)); // 開始延遲歸還
         }
     }
 

@@ -55,7 +55,8 @@ public class Char_RocketCat : Character
     private IEnumerator destoryafter5sec()
     {
         gameObject.SetActive(false);
+        // Deactivating stops this coroutine at its yield, so the destroy is scheduled first.
+        Destroy(gameObject, 2f);
         yield return new WaitForSeconds(2f);
-        Destroy(gameObject);
     }
 }

@@ -277,12 +277,12 @@ public abstract class Character : NetworkBehaviour , IDamageable , SetTeam , Sho
     }
     public void IfStage3BackToStage2()
     {
-        // Only a dead character is revived. It returns to stage 2, where further hits reduce
-        // health.
+        // Only a dead character is revived. It returns to stage 2 with at least half its health,
+        // where further hits reduce health.
         if(stage == 3)
         {
             stage = 2;
-            CurrentHp = MaxEnergy * 0.5f;
+            CurrentHp = Mathf.Max(CurrentHp, maxHp * 0.5f);
         }
     }
     public void SetBackgroundSpriteColor(int team)

@@ -50,7 +50,7 @@ public class CharacterControl : NetworkBehaviour
         
         rb = selectedcharacter.GetComponent<Rigidbody2D>();
         lr= selectedcharacter.GetComponent<LineRenderer>();
-        int connectionId = connectionToClient.connectionId;
+        int connectionId = connectionToClient != null ? connectionToClient.connectionId : -1;
         Transform[] platformsArray = LevelMananger.GetComponent<LevelManager>().platforms;
         List<CharacterControl> CharacterControlList = LevelMananger.GetComponent<LevelManager>().CCList;
         CharacterControlList.Add(this);
@@ -69,8 +69,8 @@ public class CharacterControl : NetworkBehaviour
                 AudioSource= LevelMananger.GetComponent<AudioSource>();
             }
         }
-        CSB.RestartSpawn();
         CSB.launchPad = launchPad;
+        CSB.RestartSpawn();
         LevelMananger.CSB.Add(CSB);
 
     }
@@ -87,7 +87,11 @@ public class CharacterControl : NetworkBehaviour
         currentEnergy = Mathf.Clamp(currentEnergy, 0f, maxEnergy);
         energyBar.size = currentEnergy / maxEnergy;
 
-        
+        // After a launch nothing is selected until a piece is chosen or the round respawns one.
+        if (selectedcharacter == null)
+        {
+            return;
+        }
 
 
         // Only the first touch drives the drag.

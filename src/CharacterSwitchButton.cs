@@ -24,8 +24,8 @@ public class CharacterSwitchButton : MonoBehaviour
     [SerializeField] private bool isshoot;
     private void Start()
     {
-        RestartSpawn();
         launchPad = charctl.launchPad;
+        RestartSpawn();
         
     }
     private void Update()
@@ -40,8 +40,16 @@ public class CharacterSwitchButton : MonoBehaviour
     
     public void RestartSpawn()
     {
+        // As with a click, a character still on the pad is replaced, so only one waits there.
+        if (currentCharacter != null && Vector3.Distance(currentCharacter.transform.position, launchPad.position) < 0.8f)
+        {
+            NetworkServer.Destroy(currentCharacter);
+        }
         currentCharacter = Instantiate(characterDataArray[0].characterPrefab, launchPad.position, Quaternion.identity);
         NetworkServer.Spawn(currentCharacter);
+        energyCost = characterDataArray[0].energyCost;
+        charctl.selectedcharacter = currentCharacter;
+        charctl.UpdateCharacter();
     }
 
     public void OnButtonClick(int index)

@@ -52,8 +52,8 @@ public class EnemieBig : MonoBehaviour, IDamageable
 
     private IEnumerator SpawnBullets(GameObject target)
     {
-        // Runs until this enemy is destroyed or disabled.
-        while (true)  // Keeps spawning bullets at the target
+        // Runs until this enemy is destroyed or disabled, or the target is gone.
+        while (target != null)  // Keeps spawning bullets at the target
         {
             // Create a bullet and shoot it towards the target
             GameObject bullet = Instantiate(bulletPrefab, transform.position, Quaternion.identity);

@@ -113,6 +113,8 @@ public class LevelManager : MonoBehaviour
     {
         Debug.Log("RoundEndPhase");
         yield return new WaitForSeconds(10);
+        // The pieces of this round are scored before its winner is named.
+        ClearPlayers();
         // Ties go to the lowest team number because the checks run from team 1 upward. For
         // example, team 1 and team 3 both on 5 gives Team 1.
         int maxPoints = Mathf.Max(team1point, team2point, team3point, team4point, team5point);

@@ -43,7 +43,7 @@ public class clouddestroy : MonoBehaviour
         Vector3 originalScale = cloud.transform.localScale;
 
         float timer = 0;
-        while (timer < scaleDuration)
+        while (timer < scaleDuration && cloud != null)
         {
             timer += Time.deltaTime;
             // The cloud grows to scaleAmount (1.2×), then shrinks to 0.1× of its original size.
@@ -53,7 +53,7 @@ public class clouddestroy : MonoBehaviour
         }
 
         timer = 0;
-        while (timer < scaleDuration)
+        while (timer < scaleDuration && cloud != null)
         {
             timer += Time.deltaTime;
             float progress = Mathf.Lerp(scaleAmount, 0.1f, timer / scaleDuration);

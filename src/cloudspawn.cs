@@ -30,7 +30,7 @@ public class cloudspawn : MonoBehaviour
             Vector2 spawnPosition = new Vector2(randomXPos, randomYPos);
 
             // This value is both the overlap-check radius and the cloud's scale.
-            float scale = Random.Range(2f, 3f);
+            float scale = Random.Range(ScaleCloudmin, ScaleCloudmax);
 
             Collider2D[] colliders = Physics2D.OverlapCircleAll(spawnPosition, scale);
 

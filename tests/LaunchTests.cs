@@ -16,7 +16,11 @@ public class LaunchTests : GameTest
             Assert.Same(control, Level.CCList[i]);
             Assert.Same(Scenes.players[i].GetComponent<CharacterSwitchButton>(), Level.CSB[i]);
             Assert.Same(Level.platforms[i], Level.CSB[i].launchPad);
+            Assert.Same(Level.CSB[i].currentCharacter, control.selectedcharacter);
+            Assert.Equal(Level.platforms[i].position, control.selectedcharacter.transform.position);
+            Assert.Equal(100f, Level.CSB[i].energyCost);
         }
+        Assert.Equal(2, Object.FindObjectsOfType<Character>().Length);
     }
 
     [Fact]
@@ -57,6 +61,7 @@ public class LaunchTests : GameTest
         Assert.Equal(1f, control.energyBar.size);
         Run("wait 0.5");
         Assert.Contains(piece, Level.playergameobjects);
+        Assert.DoesNotContain("Exception", log.ToString());
         Assert.InRange(control.energyBar.size, 600f / 700f, 620f / 700f);
     }
 

@@ -122,7 +122,11 @@ public class PieceTests : GameTest
         Run("wait 0.02");
         cow.HandeCollisionWithCharacter(dead);
         Assert.Equal(2, dead.stage);
-        Assert.Equal(dead.MaxEnergy * 0.5f, dead.CurrentHp);
+        Assert.Equal(500f, dead.CurrentHp);
+        dead.stage = 3;
+        dead.CurrentHp = -100;
+        dead.IfStage3BackToStage2();
+        Assert.Equal(dead.maxHp * 0.5f, dead.CurrentHp);
         cow.CurrentEnergy = 0.01f;
         Run("wait 0.1");
         Assert.True(cow == null);
@@ -138,5 +142,7 @@ public class PieceTests : GameTest
         cat.CurrentEnergy = 0.01f;
         Run("wait 0.02");
         Assert.False(cat.gameObject.activeSelf);
+        Run("wait 2");
+        Assert.True(cat == null);
     }
 }

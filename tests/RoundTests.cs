@@ -12,10 +12,13 @@ public class RoundTests : GameTest
         Assert.Equal("Time: 9", Level.timerText.text);
         Run("wait 20.5");
         Assert.Equal("Round 1 winner is Team 1", Level.WhichPlayerWin.text);
-        Run("wait 43.5");
+        Run("wait 35");
+        Vector3 eye = Level.TargetBullsEye.transform.position;
+        Piece(0, 2, eye.x, eye.y);
+        Run("wait 8.5");
         Assert.Equal("Round 3 / 3", Level.roundsText.text);
         Assert.True(Level.WhichPlayerWin.gameObject.activeSelf);
-        Assert.Equal("The final winner is Team 1", Level.WhichPlayerWin.text);
+        Assert.Equal("The final winner is Team 2", Level.WhichPlayerWin.text);
         Run("wait 7");
         Assert.Equal("MenuScene", Scenes.current);
         Assert.NotNull(GameObject.Find("MenuButton"));
@@ -35,14 +38,18 @@ public class RoundTests : GameTest
         {
             go.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         }
-        int onPads = Object.FindObjectsOfType<Char_Rabbit>().Length - 2;
+        Run("click select 1");
+        GameObject turtle = Host.Local<CharacterSwitchButton>().currentCharacter;
         Run("wait 9");
         Assert.Equal(2, Level.team1point);
         Assert.Equal(3, Level.team2point);
         Assert.Contains("Team 1 3.0  2\nTeam 2 2.0  3\nTeam 3 0.0  0", Level.ScoreBoard.text);
         Assert.All(launched, go => Assert.True(go == null));
         Assert.Empty(Level.playergameobjects);
-        Assert.Equal(onPads + 2, Object.FindObjectsOfType<Char_Rabbit>().Length);
+        Assert.True(turtle == null);
+        Assert.Equal(2, Object.FindObjectsOfType<Character>().Length);
+        Assert.Same(Host.Local<CharacterSwitchButton>().currentCharacter, Host.Local<CharacterControl>().selectedcharacter);
+        Assert.Equal(100f, Host.Local<CharacterSwitchButton>().energyCost);
     }
 
     [Fact]
