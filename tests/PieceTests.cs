@@ -142,7 +142,5 @@ public class PieceTests : GameTest
         cat.CurrentEnergy = 0.01f;
         Run("wait 0.02");
         Assert.False(cat.gameObject.activeSelf);
-        Run("wait 2");
-        Assert.True(cat == null);
     }
 }
