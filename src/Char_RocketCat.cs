@@ -55,8 +55,8 @@ public class Char_RocketCat : Character
     private IEnumerator destoryafter5sec()
     {
         gameObject.SetActive(false);
-        // Deactivating stops this coroutine at its yield, so the destroy is scheduled first.
+        // Deactivating stops this coroutine, so the destroy is scheduled with its delay instead.
         Destroy(gameObject, 2f);
-        yield return new WaitForSeconds(2f);
+        yield break;
     }
 }
