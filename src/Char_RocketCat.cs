@@ -28,7 +28,7 @@ public class Char_RocketCat : Character
         {
             other.TakeDamage(other.gameObject, collisionDamage);
             // After hitting another team's piece, this piece is hidden at once.
-            StartCoroutine(destoryafter5sec());
+            StartCoroutine(HideAndDestroy());
         }
     }
 
@@ -48,11 +48,11 @@ public class Char_RocketCat : Character
         if (CurrentEnergy <= 0)
         {
             // Running out of energy hides the piece the same way as a hit.
-            StartCoroutine(destoryafter5sec());
+            StartCoroutine(HideAndDestroy());
         }
     }
 
-    private IEnumerator destoryafter5sec()
+    private IEnumerator HideAndDestroy()
     {
         gameObject.SetActive(false);
         // Deactivating stops this coroutine, so the destroy is scheduled with its delay instead.

@@ -25,8 +25,8 @@ public class clouddestroy : MonoBehaviour
         {
             PlaySoundEffect(hitrocksound);
             // Fixed damage applied per rock contact.
-            float A = 300;
-            collision.gameObject.GetComponent<IDamageable>().TakeDamage(collision.gameObject, A);
+            float rockDamage = 300;
+            collision.gameObject.GetComponent<IDamageable>().TakeDamage(collision.gameObject, rockDamage);
         }
         else if (collision.CompareTag("cloud"))
         {
