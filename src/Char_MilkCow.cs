@@ -43,20 +43,19 @@ public class Char_MilkCow : Character
 
     public override void HandeCollisionWithCharacter(Character other)
     {
-        Character character = other.GetComponent<Character>();
         if (stage == 1)
         {
             // The Contains check keeps repeated contact with the same teammate from healing it
             // again. Other teams are neither healed nor damaged here.
-            if (character != null && character.team == team && !healedCharacters.Contains(character))
+            if (other != null && other.team == team && !healedCharacters.Contains(other))
             {
                 PlayAudioClip(SkillAudioClip);
                 // 對周圍的角色回復HP
-                character.Heal(character.gameObject, healingPower);
+                other.Heal(other.gameObject, healingPower);
 
                 // 將角色加入已治療過的列表
-                healedCharacters.Add(character);
-                character.IfStage3BackToStage2();
+                healedCharacters.Add(other);
+                other.IfStage3BackToStage2();
             }
         }
     }

@@ -51,8 +51,8 @@ public class CharacterControl : NetworkBehaviour
         rb = selectedcharacter.GetComponent<Rigidbody2D>();
         lr= selectedcharacter.GetComponent<LineRenderer>();
         int connectionId = connectionToClient != null ? connectionToClient.connectionId : -1;
-        Transform[] platformsArray = LevelMananger.GetComponent<LevelManager>().platforms;
-        List<CharacterControl> CharacterControlList = LevelMananger.GetComponent<LevelManager>().CCList;
+        Transform[] platformsArray = LevelMananger.platforms;
+        List<CharacterControl> CharacterControlList = LevelMananger.CCList;
         CharacterControlList.Add(this);
         if (platformsArray.Length>0 && CharacterControlList.Count>0)
         {
@@ -174,8 +174,7 @@ public class CharacterControl : NetworkBehaviour
     }
     public void EnergyReduce()
     {
-        float energyCost = CSB.energyCost;
-        currentEnergy -= energyCost;
+        currentEnergy -= CSB.energyCost;
         energyBar.size = currentEnergy / maxEnergy;
     }
     public void UpdateCharacterAfterShoot()
@@ -200,7 +199,7 @@ public class CharacterControl : NetworkBehaviour
     }
     public void FocusOnLauchPad()
     {
-        VirtualCamera.Follow=launchPad.transform;
+        VirtualCamera.Follow=launchPad;
     }
 
 }

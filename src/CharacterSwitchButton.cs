@@ -65,8 +65,7 @@ public class CharacterSwitchButton : MonoBehaviour
         energyCost = characterDataArray[index].energyCost;
         currentCharacter = Instantiate(characterPrefab, launchPad.position, Quaternion.identity);
         NetworkServer.Spawn(currentCharacter);
-        Rigidbody2D currentRb = currentCharacter.GetComponent<Rigidbody2D>();
-        currentCharacter.transform.position = launchPad.transform.position;
+        currentCharacter.transform.position = launchPad.position;
         charctl.selectedcharacter = currentCharacter;
         charctl.UpdateCharacter();
         isshoot = false;

@@ -160,7 +160,7 @@ public class LevelManager : MonoBehaviour
         foreach (GameObject o in playergameobjects)
         {
             // Only rabbits count. Other pieces are destroyed without scoring.
-            var rabbit = o.GetComponent<Character>() as Char_Rabbit;
+            var rabbit = o.GetComponent<Char_Rabbit>();
             if (rabbit != null)
             {
                 float distance = Vector3.Distance(rabbit.transform.position, TargetBullsEye.transform.position);

@@ -62,8 +62,8 @@ public class player : MonoBehaviour
         currentZoom = Vector2.Lerp(currentZoom, targetZoom, Time.fixedDeltaTime);
         currentZoompl = Vector2.Lerp(currentZoompl, targetZoompl, Time.fixedDeltaTime);
 
-        background1.gameObject.GetComponent<Renderer>().material.mainTextureScale = currentZoom;
-        background2.gameObject.GetComponent<Renderer>().material.mainTextureScale = currentZoom;
-        backgroundstar.gameObject.GetComponent<Renderer>().material.mainTextureScale = currentZoompl;
+        background1.GetComponent<Renderer>().material.mainTextureScale = currentZoom;
+        background2.GetComponent<Renderer>().material.mainTextureScale = currentZoom;
+        backgroundstar.GetComponent<Renderer>().material.mainTextureScale = currentZoompl;
     }
 }
