@@ -71,9 +71,9 @@ public abstract class Character : NetworkBehaviour , IDamageable , SetTeam , Sho
     {
         Instantiate(effect, transform.position, Quaternion.identity);
     }
-    public void PlayAudioClip(AudioClip mp3)
+    public void PlayAudioClip(AudioClip clip)
     {
-        AudioSource.PlayOneShot(mp3);
+        AudioSource.PlayOneShot(clip);
     }
     public void Start()
     {
@@ -146,9 +146,9 @@ public abstract class Character : NetworkBehaviour , IDamageable , SetTeam , Sho
         }
         DetectFriendlyCharacters();
     }
-    public void ChangeSliderColor(Color x)
+    public void ChangeSliderColor(Color color)
     {
-        healthbarimage.color= x;
+        healthbarimage.color= color;
        
     }
     private void DetectFriendlyCharacters()

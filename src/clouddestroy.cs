@@ -63,9 +63,9 @@ public class clouddestroy : MonoBehaviour
         SpawnParticleEffect();
     }
 
-    void PlaySoundEffect(AudioClip x)
+    void PlaySoundEffect(AudioClip clip)
     {
-        soundEffect.PlayOneShot(x);
+        soundEffect.PlayOneShot(clip);
     }
     void SpawnParticleEffect()
     {
