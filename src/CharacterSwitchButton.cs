@@ -54,9 +54,9 @@ public class CharacterSwitchButton : MonoBehaviour
 
     public void OnButtonClick(int index)
     {
-        // The previous character is destroyed only while it is still within 0.8 units of the pad.
-        // One already launched stays in play.
-        if ((Vector3.Distance(currentCharacter.transform.position, launchPad.position) < 0.8f)) 
+        // The previous character, if not already gone, is destroyed only while it is still within
+        // 0.8 units of the pad. One already launched stays in play.
+        if (currentCharacter != null && (Vector3.Distance(currentCharacter.transform.position, launchPad.position) < 0.8f)) 
         {
             NetworkServer.Destroy(currentCharacter);
         }

@@ -235,12 +235,21 @@ namespace UnityEngine
             routines.RemoveAll(c => c.done);
         }
 
+        // Inside a frame, or with a delay, the object goes at a frame's end once the time is up.
+        // Asked for between frames with no delay, as by a typed click, it goes at once: the engine
+        // handles a click inside a frame, so it is gone before the next frame's Update.
         internal static void Destroy(Object obj, float t)
         {
-            if (!ReferenceEquals(obj, null))
+            if (ReferenceEquals(obj, null))
             {
-                doomed.Add(Tuple.Create(obj, Time.time + t));
+                return;
             }
+            if (!inFrame && t <= 0f)
+            {
+                Kill(obj);
+                return;
+            }
+            doomed.Add(Tuple.Create(obj, Time.time + t));
         }
 
         static void Kill(Object obj)

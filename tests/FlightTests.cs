@@ -7,7 +7,7 @@ public class FlightTests : GameTest
     public void FuelDrainsThenThePieceRunsOutEasesToAStopAndDiesAtZeroHealth()
     {
         Play();
-        Run("click select 0");
+        Run("click select 1");
         Character piece = Host.Local<CharacterControl>().selectedcharacter.GetComponent<Character>();
         Run("drag 540 700 540 500");
         Move(piece, 0, -40);
@@ -24,7 +24,7 @@ public class FlightTests : GameTest
         Assert.True(piece.thisrigidbody.velocity.y > 0);
         Run("wait 4");
         Assert.Equal(Vector2.zero, piece.thisrigidbody.velocity);
-        piece.TakeDamage(piece.gameObject, 500);
+        piece.TakeDamage(piece.gameObject, piece.maxHp);
         Run("wait 0.1");
         Assert.Equal(3, piece.stage);
         Assert.Same(piece.DeadSprite, piece.MainSpriteRenderer.sprite);

@@ -29,10 +29,12 @@ public class LaunchTests : GameTest
         Play();
         CharacterSwitchButton buttons = Host.Local<CharacterSwitchButton>();
         GameObject before = buttons.currentCharacter;
-        Run("click select 3", "wait 0.02");
+        Run("click select 3", "wait 0.06");
         Assert.True(before == null);
         GameObject hedgehog = Host.Local<CharacterControl>().selectedcharacter;
-        Assert.IsType<Char_Hedgehog>(hedgehog.GetComponent<Character>());
+        Character chosen = hedgehog.GetComponent<Character>();
+        Assert.IsType<Char_Hedgehog>(chosen);
+        Assert.Equal(chosen.MaxEnergy, chosen.CurrentEnergy);
         Assert.Equal(Level.platforms[0].position, hedgehog.transform.position);
         Assert.Equal(200f, buttons.energyCost);
         Move(hedgehog.transform, -3, -7);
